@@ -1,0 +1,47 @@
+using System.Collections;
+using System.Collections.Generic;
+using AnotherFileBrowser.Windows;
+using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.UI;
+
+public class FileBrowserUpdate : MonoBehaviour
+{
+    public RawImage rawImage;
+
+
+    public void OpenFileBrowser()
+    {
+        AnotherFileBrowser.Windows.BrowserProperties prop = new AnotherFileBrowser.Windows.BrowserProperties();
+        
+        prop.filter = "Image files (*.jpg, *.jpeg, *.jpe, *.jfif, *.png) | *.jpg; *.jpeg; *.jpe; *.jfif; *.png";
+        prop.filterIndex = 0;
+
+        new FileBrowser().OpenFileBrowser(prop, path =>
+        {
+            StartCoroutine(LoadImage(path));
+        });
+    }
+    
+    IEnumerator LoadImage(string path)
+    {
+    // The request is disposed when the coroutine leaves this block, including after an error,
+    // while the texture it produced stays alive.
+    using (UnityWebRequest uwr = UnityWebRequestTexture.GetTexture(path))
+    {
+        yield return uwr.SendWebRequest();
+
+        if (uwr.isNetworkError || uwr.isHttpError)
+        {
+            Debug.Log(uwr.error);
+        }
+        else
+        {
+                // The loaded texture replaces whatever rawImage showed before; the old texture is
+                // not destroyed here.
+                var texture = DownloadHandlerTexture.GetContent(uwr);
+            rawImage.texture = texture;
+        }
+    }
+    }
+}

@@ -1,0 +1,30 @@
+using TMPro;
+using UnityEngine;
+
+public class SavePannelCreator : MonoBehaviour
+{
+
+    [SerializeField] private TextMeshProUGUI NameInput;
+    [SerializeField] private TextMeshProUGUI DifficultyInput;
+
+    [SerializeField] private TMP_InputField _name;
+    [SerializeField] private TMP_InputField difficulty;
+
+    public void CreateSave()
+    {
+        // Reads the display text components rather than the input fields cleared by Clear.
+        ReviewerSaves.inst.CreateReviewer(NameInput.text, DifficultyInput.text);
+
+        
+    }
+
+    public void Clear()
+    {
+        // Setting null empties both input fields for the next set.
+        _name.text = null;
+        difficulty.text = null;
+    }
+
+    
+
+}

@@ -230,8 +230,6 @@ public class ReviewerSaves : MonoBehaviour
     
     public void _LoadData()
     {
-        StartCoroutine("lateUpdate");
-
         // With no saved list the current data is written out so the next load finds one.
         if (ES3.Load<List<_Data>>("data") == null)
         {
@@ -244,8 +242,10 @@ public class ReviewerSaves : MonoBehaviour
             Player.Audio.volume = ES3.Load<float>("volume");
             slider.value = ES3.Load<float>("volume");
         }
+        StartCoroutine("lateUpdate");
 
-        // Rows are only built here if none exist; the coroutine started above also rebuilds them.
+        // The coroutine started above has built the rows from the list just read, so rows are
+        // only built here if it made none.
         if(Content.childCount == 0)
         {
             LoadSavedObjs();

@@ -37,9 +37,13 @@ public class FileBrowserUpdate : MonoBehaviour
         }
         else
         {
-                // The loaded texture replaces whatever rawImage showed before; the old texture is
-                // not destroyed here.
+                // The loaded texture replaces whatever rawImage showed before, and the old texture is
+                // destroyed.
                 var texture = DownloadHandlerTexture.GetContent(uwr);
+                if (rawImage.texture != null)
+                {
+                    Destroy(rawImage.texture);
+                }
             rawImage.texture = texture;
         }
     }

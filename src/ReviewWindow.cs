@@ -547,12 +547,12 @@ public class ReviewWindow : MonoBehaviour
     public void Shuffle()
     {
 
-        // Each slot but the last swaps with a random slot anywhere in the array, so orders are not
+        // Each slot but the last swaps with a random slot from itself to the end, so every order is
         // equally likely.
         for (int t = 0; t < Ans.Length-1; t++)
         {
 
-            int rand = UnityEngine.Random.Range(0, Ans.Length);
+            int rand = UnityEngine.Random.Range(t, Ans.Length);
             tempAns = Ans[rand];
             Ans[rand] = Ans[t];
             Ans[t] = tempAns;

@@ -90,7 +90,7 @@ public class ReviewerSaves : MonoBehaviour
         
 
         // Loads only when a saved list exists; otherwise the inspector data stays in place.
-        if (ES3.Load<List<_Data>>("data") != null)
+        if (ES3.Load<List<_Data>>("data", null) != null)
         {
             _LoadData();
         }
@@ -231,7 +231,7 @@ public class ReviewerSaves : MonoBehaviour
     public void _LoadData()
     {
         // With no saved list the current data is written out so the next load finds one.
-        if (ES3.Load<List<_Data>>("data") == null)
+        if (ES3.Load<List<_Data>>("data", null) == null)
         {
             ES3.Save("data", data);
         }

@@ -12,8 +12,8 @@ public class SavePannelCreator : MonoBehaviour
 
     public void CreateSave()
     {
-        // Reads the display text components rather than the input fields cleared by Clear.
-        ReviewerSaves.inst.CreateReviewer(NameInput.text, DifficultyInput.text);
+        // Reads the input fields' values, which Clear empties afterwards.
+        ReviewerSaves.inst.CreateReviewer(_name.text, difficulty.text);
 
         
     }

@@ -1,5 +1,7 @@
 // Stand-in for Easy Save 3: values kept as JSON under their keys, in files under
 // Application.persistentDataPath. Not Easy Save's code.
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -24,15 +26,32 @@ public static class ES3
         File.WriteAllText(path, file.ToJsonString());
     }
 
-    // Gives default(T) when the file or the key is missing.
+    // Throws when the file or the key is missing.
     public static T Load<T>(string key)
     {
         string path = Path.Combine(Application.persistentDataPath, DefaultFile);
         if (!File.Exists(path))
         {
-            return default(T);
+            throw new FileNotFoundException("No save file", path);
         }
-        JsonNode node = JsonNode.Parse(File.ReadAllText(path))[key];
-        return node == null ? default(T) : node.Deserialize<T>(options);
+        JsonObject file = JsonNode.Parse(File.ReadAllText(path)).AsObject();
+        if (!file.ContainsKey(key))
+        {
+            throw new KeyNotFoundException("No key " + key + " in " + path);
+        }
+        return file[key].Deserialize<T>(options);
+    }
+
+    // Gives defaultValue when the file or the key is missing.
+    public static T Load<T>(string key, T defaultValue)
+    {
+        try
+        {
+            return Load<T>(key);
+        }
+        catch (Exception e) when (e is FileNotFoundException || e is KeyNotFoundException)
+        {
+            return defaultValue;
+        }
     }
 }

@@ -13,7 +13,8 @@ namespace TMPro
         public TextMeshProUGUI textComponent;
         string value;
 
-        // The field shows its text on its text component.
+        // The field shows its text on its text component, followed by an invisible zero-width
+        // space.
         public string text
         {
             get { return value; }
@@ -22,7 +23,7 @@ namespace TMPro
                 this.value = value;
                 if (textComponent != null)
                 {
-                    textComponent.text = value;
+                    textComponent.text = value + "\u200B";
                 }
             }
         }

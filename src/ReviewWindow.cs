@@ -45,7 +45,7 @@ public class ReviewWindow : MonoBehaviour
     public int rightanscount;
     public float rightanspercentage;
 
-    private int rs;
+    private int rightAnsNum;
 
     public bool edit;
     public bool lastquestion;
@@ -74,22 +74,22 @@ public class ReviewWindow : MonoBehaviour
 
         // Rebuilt every frame from the current question; any rightans outside 0 to 2 marks slot 3
         // correct.
-        rs = RS.data[DataNum].questions[_QuestionNum].rightans;
-        if (rs == 0)
+        rightAnsNum = RS.data[DataNum].questions[_QuestionNum].rightans;
+        if (rightAnsNum == 0)
         {
             rightans[0] = true;
             rightans[1] = false;
             rightans[2] = false;
             rightans[3] = false;
         }
-        else if (rs == 1)
+        else if (rightAnsNum == 1)
         {
             rightans[0] = false;
             rightans[1] = true;
             rightans[2] = false;
             rightans[3] = false;
         }
-        else if (rs == 2)
+        else if (rightAnsNum == 2)
         {
             rightans[0] = false;
             rightans[1] = false;
@@ -401,8 +401,8 @@ public class ReviewWindow : MonoBehaviour
 
     IEnumerator _edit()
     {
-        // The short wait lets Update refresh rs for the current question before the colours use
-        // it.
+        // The short wait lets Update refresh rightAnsNum for the current question before the
+        // colours use it.
         yield return new WaitForSeconds(0.1f);
         if (edit == false)
         {
@@ -415,21 +415,21 @@ public class ReviewWindow : MonoBehaviour
         else
         {
             Debug.Log("setting color");
-            if (rs == 0)
+            if (rightAnsNum == 0)
             {
                 Bg[0].color = Color.green;
                 Bg[1].color = Color.red;
                 Bg[2].color = Color.red;
                 Bg[3].color = Color.red;
             }
-            else if (rs == 1)
+            else if (rightAnsNum == 1)
             {
                 Bg[0].color = Color.red;
                 Bg[1].color = Color.green;
                 Bg[2].color = Color.red;
                 Bg[3].color = Color.red;
             }
-            else if (rs == 2)
+            else if (rightAnsNum == 2)
             {
                 Bg[0].color = Color.red;
                 Bg[1].color = Color.red;

@@ -330,14 +330,14 @@ public class ReviewerSaves : MonoBehaviour
 
     }
 
-    public void EditQuestion(int d, int a, string Qn)
+    public void EditQuestion(int d, int qn, string question)
     {
-        data[d].questions[a]._Question = Qn;
+        data[d].questions[qn]._Question = question;
     }
 
-    public void EditRightAns(int d, int a, int ra)
+    public void EditRightAns(int d, int qn, int ra)
     {
-        data[d].questions[a].rightans = ra; ;
+        data[d].questions[qn].rightans = ra; ;
     }
     public void quit()
     {

@@ -12,7 +12,7 @@ public class FileBrowserUpdate : MonoBehaviour
 
     public void OpenFileBrowser()
     {
-        AnotherFileBrowser.Windows.BrowserProperties prop = new AnotherFileBrowser.Windows.BrowserProperties();
+        BrowserProperties prop = new BrowserProperties();
         
         prop.filter = "Image files (*.jpg, *.jpeg, *.jpe, *.jfif, *.png) | *.jpg; *.jpeg; *.jpe; *.jfif; *.png";
         prop.filterIndex = 0;

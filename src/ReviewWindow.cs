@@ -261,7 +261,7 @@ public class ReviewWindow : MonoBehaviour
             yield return new WaitForSeconds(0.5f);
 
             // Accuracy is right answers over all questions; 3 of 4 gives 75.
-            rightanspercentage = ((float)rightanscount / (float)RS.data[DataNum].questions.Count) * 100;
+            rightanspercentage = ((float)rightanscount / RS.data[DataNum].questions.Count) * 100;
 
             yield return new WaitForSeconds(0.5f);
 
@@ -342,7 +342,7 @@ public class ReviewWindow : MonoBehaviour
             setAnswers();
             yield return new WaitForSeconds(0.5f);
             
-            rightanspercentage = ((float)rightanscount / (float)RS.data[DataNum].questions.Count) * 100;
+            rightanspercentage = ((float)rightanscount / RS.data[DataNum].questions.Count) * 100;
 
 
 

@@ -131,7 +131,7 @@ public class ReviewerSaves : MonoBehaviour
             // rebuild, so listing never sees it without questions.
             data.Add(_data);
             _data.questions = new List<_questions>() { _question };
-            GameObject obj = Instantiate(SavePrefab, Content, false);
+            Instantiate(SavePrefab, Content, false);
             // Rebuilds the list rows; the row instantiated just above is destroyed by that
             // rebuild.
             _LateUpdated();
@@ -337,7 +337,7 @@ public class ReviewerSaves : MonoBehaviour
 
     public void EditRightAns(int d, int qn, int ra)
     {
-        data[d].questions[qn].rightans = ra; ;
+        data[d].questions[qn].rightans = ra;
     }
     public void quit()
     {
